@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+using boot_2_new.Models;
+using System.Net.Mail;
+using System.IO;
+namespace boot_2_new.Controllers
+{
+    public class AdminPanelController : Controller
+    {
+        //
+        // GET: /AdminPanel/
+
+        IRepository rep;
+
+        public AdminPanelController(IRepository rep)
+        {
+            this.rep=rep;
+        }
+        public ActionResult Index()
+        {
+            if(Session["admin"]==null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            ViewBag.iseddit = "0";
+            ViewBag.comments = rep.getCommentAll();
+            ViewBag.NewsAll=rep.getNews();
+            return View();
+        }
+        [HttpPost]
+        public ActionResult getLogin()
+        {
+            string name = Request["username"];
+            string pass = Request["password"];
+            if(rep.UserLogin(Request["username"],Request["password"]))
+            {
+                Admin a=rep.getAdmin(Request["username"]);
+              
+                Session["admin"] = a;
+                ViewBag.iseddit = "0";
+                ViewBag.NewsAll = rep.getNews();
+                ViewBag.comments = rep.getCommentAll();
+                return RedirectToAction("Index", "AdminPanel");
+            }
+            else
+            {
+                TempData["isvalid"]="1";
+                return RedirectToAction("Index", "Home");
+            }
+        }
+
+        public ActionResult getDefault()
+        {
+            if (Session["admin"] == null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            return View("Index");
+        }
+
+        [HttpPost]
+        public ActionResult getNews(News n)
+        {
+            if (Session["admin"] == null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            if(ModelState.IsValid)
+            {
+                string filepath = n.news1;
+                n.news1 = "abc";
+                n.Likes = 0;
+                n.comment_count = 0;
+                n.date = DateTime.Today.Date;
+                n.fcount = Request.Files.Count;
+                Admin a = (Admin)Session["admin"];
+                n.aid = a.Id;
+                int index = rep.saveNews(n,Request["tags"]);
+                for (int i = 0; i < Request.Files.Count;i++ )
+                {
+                    HttpPostedFileBase propic = Request.Files[i];
+                    string fileName = propic.FileName;
+                    if(!string.IsNullOrEmpty(propic.FileName))
+                    {
+                        string nameExten = propic.FileName.Split('.')[1];
+                        if (IsImageExtension(nameExten))
+                        {
+                            propic.SaveAs(Server.MapPath(@"~\Content\imgaes-news\" + index + "-" + i + "." + nameExten));
+                            n.file = propic.FileName;
+                        }
+                    }
+                   
+                    FileStream file = new FileStream(Server.MapPath(@"~\Content\NewsFiles\" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                    StreamWriter writer = new StreamWriter(file);
+                    writer.WriteLine(filepath);
+                    writer.Close();
+                    file.Close();
+                    ViewBag.comments = rep.getCommentAll();
+                    ViewBag.NewsAll = rep.getNews();
+                    ViewBag.iseddit = "0";
+                }
+                ViewBag.comments = rep.getCommentAll();
+                ViewBag.NewsAll = rep.getNews();
+                ViewBag.iseddit = "0";
+                return RedirectToAction("Index", "AdminPanel");
+            }
+            ViewBag.comments = rep.getCommentAll();
+            ViewBag.NewsAll = rep.getNews();
+            ViewBag.iseddit = "0";
+            return View("index");
+     
+        }
+
+        private static bool IsImageExtension(string extension)
+        {
+            return !string.IsNullOrEmpty(extension)
+                && extension.IndexOfAny(Path.GetInvalidFileNameChars()) < 0
+                && MimeMapping.GetMimeMapping("." + extension).StartsWith("image/", StringComparison.OrdinalIgnoreCase);
+        }
+
+
+        [HttpPost]
+
+        public ActionResult EditNews(News n)
+        {
+            if (Session["admin"] == null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            int index = Convert.ToInt32(Request["index"]);
+            FileStream file = new FileStream(Server.MapPath(@"~\Content\NewsFiles\" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            StreamReader reader = new StreamReader(file);
+            ViewBag.NewsAll=rep.getNews();
+            News tempobj = rep.getSpecificNews(index);
+            tempobj.news1 = reader.ReadToEnd();
+            ViewBag.Thisnews = tempobj;
+            ViewBag.comments = rep.getCommentAll();
+            ViewBag.iseddit = "1";
+            reader.Close();
+            file.Close();
+            return View("index");
+        }
+
+        public ActionResult PostVideos()
+        {
+            return View();
+        }
+        public ActionResult ManageAdmins()
+        {
+            return View();
+        }
+
+        public ActionResult saveEditedNews(News n)
+        {
+            if (Session["admin"] == null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            News temp = rep.getSpecificNews(n.Id);
+            FileStream file = new FileStream(Server.MapPath(@"~\Content\NewsFiles\" + n.Id + ".txt"), FileMode.Truncate, FileAccess.ReadWrite);
+            StreamWriter writer = new StreamWriter(file);
+            writer.WriteLine(n.news1);
+            writer.Close();
+            file.Close();
+            temp.news1 = "";
+            temp.catagory = n.catagory;
+            temp.title = n.title;
+            n = null;
+            ViewBag.NewsAll = rep.getNews();
+            ViewBag.Thisnews = null;
+            ViewBag.comments = rep.getCommentAll();
+            rep.saveEditedNews(temp,Request["tags"]);
+            ViewBag.iseddit = "0";
+            return View("Index");
+        }
+
+
+        public ActionResult deleteNews()
+        {
+
+            if (Session["admin"] == null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            int index = Convert.ToInt32(Request["index"]);
+            ViewBag.iseddit = "0";
+            rep.deleteSpecificNews(index);
+            ViewBag.NewsAll = rep.getNews();
+            return RedirectToAction("Index", "AdminPanel");
+        }
+
+
+        public ActionResult deleteComment()
+        {
+            if (Session["admin"] == null)
+            {
+
+                TempData["isvalid"] = "2";
+                return RedirectToAction("Index", "Home");
+            }
+            int index = Convert.ToInt32(Request["index"]);
+            ViewBag.iseddit = "0";
+            rep.deleteSpecificCmment(index);
+            ViewBag.NewsAll = rep.getNews();
+            return RedirectToAction("Index", "AdminPanel");
+        }
+
+
+
+
+
+        public ActionResult Logout()
+        {
+            Session.Remove("admin");
+            TempData["isvalid"] = "0";
+            return RedirectToAction("Index","Home");
+        }
+
+
+        [HttpGet]
+        public JsonResult deleteCommentJson()
+        {
+            int index= Convert.ToInt32(Request["id"]);
+            List<CustomeComment> cc = new List<CustomeComment>();
+            foreach(Comment c in rep.getCommentAll())
+            {
+                CustomeComment x = new CustomeComment();
+                x.Id = c.Id;
+                if(c.catagory=="video")
+                {
+                    x.news = c.Video.title;
+                }
+                else
+                {
+                    x.news = c.News.title;
+                }
+               
+                x.username = c.username;
+                x.date = c.date_.ToString();
+                x.comment = c.comment1;
+                cc.Add(x);
+            }
+            return Json(cc, JsonRequestBehavior.AllowGet);
+        }
+
+
+
+        public JsonResult CheckUserName()
+        {
+            string username = Request["UserName"];
+            return Json(true, JsonRequestBehavior.AllowGet);
+        }
+
+
+        public JsonResult SearchUser()
+        {
+
+            string username = Request["username"];
+            List<CustomeComment> cc = new List<CustomeComment>();
+            foreach (Comment c in rep.getUserComments(username))
+            {
+                CustomeComment x = new CustomeComment();
+                x.Id = c.Id;
+                if (c.catagory == "video")
+                {
+                    x.news = c.Video.title;
+                }
+                else
+                {
+                    x.news = c.News.title;
+                }
+
+                x.username = c.username;
+                x.date = c.date_.ToString();
+                x.comment = c.comment1;
+                cc.Add(x);
+            }
+            var data = rep.getUserComments(username);
+            return Json(cc, JsonRequestBehavior.AllowGet);
+        }
+
+        public JsonResult SearchNews()
+        {
+
+            string username = Request["username"];
+            List<NewsMetadata> cc = new List<NewsMetadata>();
+            foreach (News c in rep.getUserNews(""))
+            {
+                NewsMetadata x = new NewsMetadata();
+                x.Id = c.Id;
+                x.news1 = c.news1;
+                x.title = c.title;
+                x.catagory = c.catagory;
+                x.Admin = c.Admin.name;
+                x.date = c.date.ToString();
+                cc.Add(x);
+            }
+            return Json(cc, JsonRequestBehavior.AllowGet);
+        }
+
+    }
+}

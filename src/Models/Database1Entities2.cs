@@ -1,0 +1,24 @@
+namespace boot_2_new.Models
+{
+    using System.Data.Entity;
+    using System.Data.Entity.Infrastructure;
+    
+    public class Database1Entities2 : DbContext
+    {
+        public Database1Entities2()
+            : base("name=Database1Entities2")
+        {
+        }
+    
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            throw new UnintentionalCodeFirstException();
+        }
+    
+        public DbSet<Admin> Admins { get; set; }
+        public DbSet<News> News { get; set; }
+        public DbSet<Comment> Comments { get; set; }
+        public DbSet<Slider> Sliders { get; set; }
+        public DbSet<Video> Videos { get; set; }
+    }
+}
