@@ -44,7 +44,7 @@ namespace boot_2_new.Models
 
         public void saveEditedNews(News n,string tags)
         {
-            entity.Entry(n).State = System.Data.EntityState.Modified;
+            entity.Entry(n).State = System.Data.Entity.EntityState.Modified;
             entity.SaveChanges();
         }
 
@@ -76,7 +76,7 @@ namespace boot_2_new.Models
         {
             var n = entity.News.Where(x => x.Id == id).First();
             n.Likes = n.Likes + 1;
-            entity.Entry(n).State = System.Data.EntityState.Modified;
+            entity.Entry(n).State = System.Data.Entity.EntityState.Modified;
             entity.SaveChanges();
 
         }
@@ -99,7 +99,7 @@ namespace boot_2_new.Models
         {
          var se=entity.Sliders.Where(x => x.Id == s.Id).First();
          se.title = s.title;
-         entity.Entry(se).State = System.Data.EntityState.Modified;
+         entity.Entry(se).State = System.Data.Entity.EntityState.Modified;
          entity.SaveChanges();
         }
         public void AddVideo(Video v)
@@ -121,7 +121,7 @@ namespace boot_2_new.Models
         {
             var v = entity.Videos.Where(x => x.Id == vi.Id).First();
             v.title = vi.title;
-            entity.Entry(v).State = System.Data.EntityState.Modified;
+            entity.Entry(v).State = System.Data.Entity.EntityState.Modified;
             entity.SaveChanges();
         }
         public Admin getAdminNow(string uname)
@@ -190,7 +190,7 @@ namespace boot_2_new.Models
         {
             var ad = entity.Admins.Where(x => x.Id == a.Id).First();
             ad.password = a.password;
-            entity.Entry(ad).State = System.Data.EntityState.Modified;
+            entity.Entry(ad).State = System.Data.Entity.EntityState.Modified;
             entity.SaveChanges();
         }
     }

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="boot_2_new.MvcApplication" Language="C#" %>
