@@ -21,7 +21,25 @@ for i in $(seq 90); do [[ $(status /AdminPanel/Logout) == 302* ]] && break; slee
 
 check "admin pages without a session go Home" \
     '[[ $(status /AdminPanel/Index) == "302 $URL/" && $(status /ManageSlider/Index) == "302 $URL/" && $(status /PostVideos/Index) == "302 $URL/" ]]'
-check "log out goes Home" '[[ $(status /AdminPanel/Logout) == "302 $URL/" ]]'
+PGPASSWORD=boot_2_new psql -q -h 127.0.0.1 -U boot_2_new -d boot_2_new_test -v name=Boss -v username=boss -v password=secret -f add-admin.sql
+check "wrong password goes Home" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=bad") == "302 $URL/" ]]'
+check "log in with the user name (not the admin name)" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=secret") == "302 $URL/AdminPanel" ]]'
+echo fake > "$T/a.png"
+check "post news: row, body file and images" '[[ $(status /AdminPanel/getNews -F title="Big storm" -F catagory=breaking -F tags=wx -F news1="Storm body" \
+    -F "files=@$T/a.png" -F "files=@$T/a.png;filename=b.jpg") == "302 $URL/AdminPanel" && $(sql "select title, aid, \"Likes\" from \"News\"") == "Big storm|1|0" \
+    && $(cat "$T/site/Content/NewsFiles/1.txt") == "Storm body" && -f "$T/site/Content/imgaes-news/1-0.png" && -f "$T/site/Content/imgaes-news/1-1.jpg" ]]'
+sql "insert into \"News\" (title, catagory, date, aid) values ('Phone launch', 'mobile', now(), 1)"
+check "search news (JSON) with the body" 'get "/Home/searchNews?news=storm" | grep -q "\"news1\":\"Storm body.*\"title\":\"Big storm\""'
+check "search news by title (JSON) with the admin name" 'r=$(get "/AdminPanel/SearchNews?username=Big"); [[ $r == *Big\ storm*Boss* && $r != *Phone* ]]'
+check "send feedback" '[[ $(status /FeedBack/getFeedBack -d "username=ann&email=a@b.c&gender=f&comment1=Nice+site&nid=1") == "302 $URL/FeedBack/" \
+    && $(sql "select catagory, date_ = current_date from \"Comment\"") == "feedback|t" ]]'
+check "add video" '[[ $(status /PostVideos/getVideos -F title=Clip -F "file=@$T/a.png;filename=clip.mp4") == "302 $URL/PostVideos/" \
+    && -f "$T/site/Content/Videos/clip.mp4" && $(sql "select title, admin, file from \"Video\"") == "Clip|Boss|clip.mp4" ]]'
+sql "insert into \"Comment\" (comment1, username, catagory, vid) values ('Great clip', 'bob', 'video', 1), ('Spam', 'carl', 'news', 1)"
+check "comments (JSON) after deleting one" 'r=$(get "/AdminPanel/deleteCommentJson?id=3"); [[ $r == *Big\ storm*ann*Clip*bob* && $r != *carl* && $(sql "select count(*) from \"Comment\"") == 2 ]]'
+check "check user name (JSON): taken, free" '[[ $(get "/AdminPanel/CheckUserName?UserName=boss") == false && $(get "/AdminPanel/CheckUserName?UserName=newbie") == true ]]'
+check "search comments by user (JSON)" 'r=$(get "/AdminPanel/SearchUser?username=bo"); [[ $r == *Great\ clip* && $r != *ann* ]]'
+check "log out ends the session" '[[ $(status /AdminPanel/Logout) == "302 $URL/" && $(status /AdminPanel/Index) == "302 $URL/" ]]'
 
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

@@ -38,7 +38,7 @@ namespace boot_2_new.Controllers
             string pass = Request["password"];
             if(rep.UserLogin(Request["username"],Request["password"]))
             {
-                Admin a=rep.getAdmin(Request["username"]);
+                Admin a=rep.getAdminNow(Request["username"]);
               
                 Session["admin"] = a;
                 ViewBag.iseddit = "0";
@@ -93,12 +93,12 @@ namespace boot_2_new.Controllers
                         string nameExten = propic.FileName.Split('.')[1];
                         if (IsImageExtension(nameExten))
                         {
-                            propic.SaveAs(Server.MapPath(@"~\Content\imgaes-news\" + index + "-" + i + "." + nameExten));
+                            propic.SaveAs(Server.MapPath("~/Content/imgaes-news/" + index + "-" + i + "." + nameExten));
                             n.file = propic.FileName;
                         }
                     }
                    
-                    FileStream file = new FileStream(Server.MapPath(@"~\Content\NewsFiles\" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                    FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
                     StreamWriter writer = new StreamWriter(file);
                     writer.WriteLine(filepath);
                     writer.Close();
@@ -138,7 +138,7 @@ namespace boot_2_new.Controllers
                 return RedirectToAction("Index", "Home");
             }
             int index = Convert.ToInt32(Request["index"]);
-            FileStream file = new FileStream(Server.MapPath(@"~\Content\NewsFiles\" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
             StreamReader reader = new StreamReader(file);
             ViewBag.NewsAll=rep.getNews();
             News tempobj = rep.getSpecificNews(index);
@@ -169,7 +169,7 @@ namespace boot_2_new.Controllers
                 return RedirectToAction("Index", "Home");
             }
             News temp = rep.getSpecificNews(n.Id);
-            FileStream file = new FileStream(Server.MapPath(@"~\Content\NewsFiles\" + n.Id + ".txt"), FileMode.Truncate, FileAccess.ReadWrite);
+            FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + n.Id + ".txt"), FileMode.Truncate, FileAccess.ReadWrite);
             StreamWriter writer = new StreamWriter(file);
             writer.WriteLine(n.news1);
             writer.Close();
@@ -235,6 +235,7 @@ namespace boot_2_new.Controllers
         public JsonResult deleteCommentJson()
         {
             int index= Convert.ToInt32(Request["id"]);
+            rep.deleteSpecificCmment(index);
             List<CustomeComment> cc = new List<CustomeComment>();
             foreach(Comment c in rep.getCommentAll())
             {
@@ -262,7 +263,7 @@ namespace boot_2_new.Controllers
         public JsonResult CheckUserName()
         {
             string username = Request["UserName"];
-            return Json(true, JsonRequestBehavior.AllowGet);
+            return Json(!rep.isvalidadmin(username), JsonRequestBehavior.AllowGet);
         }
 
 
@@ -298,7 +299,7 @@ namespace boot_2_new.Controllers
 
             string username = Request["username"];
             List<NewsMetadata> cc = new List<NewsMetadata>();
-            foreach (News c in rep.getUserNews(""))
+            foreach (News c in rep.getUserNews(username))
             {
                 NewsMetadata x = new NewsMetadata();
                 x.Id = c.Id;

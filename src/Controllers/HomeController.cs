@@ -48,10 +48,10 @@ namespace boot_2_new.Controllers
                 n2.title = n.title;
                 // Gives the server path of the news item's first image, named from its Id plus
                 // "-0.jpg".
-                n2.file = Server.MapPath("~\\Content\\imgaes-news\\" + n.Id + "-0.jpg");
+                n2.file = Server.MapPath("~/Content/imgaes-news/" + n.Id + "-0.jpg");
                 // OpenOrCreate makes an empty text file when an item has none, so news1 ends up
                 // empty and no exception is thrown.
-                System.IO.FileStream fs = new System.IO.FileStream(Server.MapPath("~\\Content\\NewsFiles\\" + n.Id + ".txt"), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+                System.IO.FileStream fs = new System.IO.FileStream(Server.MapPath("~/Content/NewsFiles/" + n.Id + ".txt"), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
                 System.IO.StreamReader sr = new System.IO.StreamReader(fs);
                 n2.news1 = sr.ReadToEnd();
                 sr.Close();

@@ -62,7 +62,7 @@ namespace boot_2_new.Controllers
                     filename = System.IO.Path.GetFileName(file.FileName);
                     if (filename != "")
                     {
-                        file.SaveAs(Server.MapPath("~\\Content\\SliderImage\\" + filename));
+                        file.SaveAs(Server.MapPath("~/Content/SliderImage/" + filename));
                         s.file = filename;
                     }
                 }
