@@ -22,24 +22,42 @@ for i in $(seq 90); do [[ $(status /AdminPanel/Logout) == 302* ]] && break; slee
 check "admin pages without a session go Home" \
     '[[ $(status /AdminPanel/Index) == "302 $URL/" && $(status /ManageSlider/Index) == "302 $URL/" && $(status /PostVideos/Index) == "302 $URL/" ]]'
 PGPASSWORD=boot_2_new psql -q -h 127.0.0.1 -U boot_2_new -d boot_2_new_test -v name=Boss -v username=boss -v password=secret -f add-admin.sql
-check "wrong password goes Home" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=bad") == "302 $URL/" ]]'
+check "wrong password goes Home with its message" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=bad") == "302 $URL/" ]] && get / | grep -q "Wrong user name or password"'
 check "log in with the user name (not the admin name)" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=secret") == "302 $URL/AdminPanel" ]]'
+check "dashboard, and getDefault with no lists" 'get /AdminPanel/Index | grep -q "New article" && [[ $(status /AdminPanel/getDefault) == 200* ]]'
 echo fake > "$T/a.png"
 check "post news: row, body file and images" '[[ $(status /AdminPanel/getNews -F title="Big storm" -F catagory=breaking -F tags=wx -F news1="Storm body" \
     -F "files=@$T/a.png" -F "files=@$T/a.png;filename=b.jpg") == "302 $URL/AdminPanel" && $(sql "select title, aid, \"Likes\" from \"News\"") == "Big storm|1|0" \
     && $(cat "$T/site/Content/NewsFiles/1.txt") == "Storm body" && -f "$T/site/Content/imgaes-news/1-0.png" && -f "$T/site/Content/imgaes-news/1-1.jpg" ]]'
 sql "insert into \"News\" (title, catagory, date, aid) values ('Phone launch', 'mobile', now(), 1)"
+check "an article whose cid is not a number re-shows the form" 'get /AdminPanel/getNews -F title=Bad -F cid=abc | grep -q "not valid for cid"'
+check "front page: breaking news; Index2 opens" 'r=$(get /); [[ $r == *Big\ storm* && $r != *Phone* ]] && get /Home/Index2 | grep -q getLogin'
+check "mobile page: mobile news" 'r=$(get /Mobile/Index); [[ $r == *Phone\ launch* && $r != *Big\ storm* ]]'
 check "search news (JSON) with the body" 'get "/Home/searchNews?news=storm" | grep -q "\"news1\":\"Storm body.*\"title\":\"Big storm\""'
 check "search news by title (JSON) with the admin name" 'r=$(get "/AdminPanel/SearchNews?username=Big"); [[ $r == *Big\ storm*Boss* && $r != *Phone* ]]'
 check "send feedback" '[[ $(status /FeedBack/getFeedBack -d "username=ann&email=a@b.c&gender=f&comment1=Nice+site&nid=1") == "302 $URL/FeedBack/" \
-    && $(sql "select catagory, date_ = current_date from \"Comment\"") == "feedback|t" ]]'
+    && $(sql "select catagory, date_ = current_date from \"Comment\"") == "feedback|t" ]] && get /FeedBack/Index | grep -q "Nice site"'
+check "feedback whose nid is not a number re-shows the form" 'get /FeedBack/getFeedBack -d "username=x&nid=abc" | grep -q "not valid for nid"'
 check "add video" '[[ $(status /PostVideos/getVideos -F title=Clip -F "file=@$T/a.png;filename=clip.mp4") == "302 $URL/PostVideos/" \
-    && -f "$T/site/Content/Videos/clip.mp4" && $(sql "select title, admin, file from \"Video\"") == "Clip|Boss|clip.mp4" ]]'
+    && -f "$T/site/Content/Videos/clip.mp4" && $(sql "select title, admin, file from \"Video\"") == "Clip|Boss|clip.mp4" ]] && get /PostVideos | grep -q "Videos/clip.mp4"'
+check "rename video" '[[ $(status "/PostVideos/EditVideos?index=1&title=Clip+two") == "302 $URL/PostVideos" && $(sql "select title from \"Video\"") == "Clip two" ]]'
+check "add slide, shown on the front page" '[[ $(status /ManageSlider/getSlides -F title=Sunrise -F "file=@$T/a.png;filename=sun.png") == "302 $URL/ManageSlider" \
+    && -f "$T/site/Content/SliderImage/sun.png" ]] && get /ManageSlider | grep -q "Sunrise" && get / | grep -q "SliderImage/sun.png"'
+check "rename slide" '[[ $(status "/ManageSlider/EditSlides?index=1&title=Dawn") == "302 $URL/ManageSlider" && $(sql "select title from \"Slider\"") == Dawn ]]'
+check "delete slide" '[[ $(status "/ManageSlider/DeleteSlides?index=1") == "302 $URL/ManageSlider" && $(sql "select count(*) from \"Slider\"") == 0 ]]'
+check "post-videos and manage-admins pages" 'get /AdminPanel/PostVideos | grep -q "PostVideos/getVideos" && get /AdminPanel/ManageAdmins | grep -q "Manage admins"'
 sql "insert into \"Comment\" (comment1, username, catagory, vid) values ('Great clip', 'bob', 'video', 1), ('Spam', 'carl', 'news', 1)"
 check "comments (JSON) after deleting one" 'r=$(get "/AdminPanel/deleteCommentJson?id=3"); [[ $r == *Big\ storm*ann*Clip*bob* && $r != *carl* && $(sql "select count(*) from \"Comment\"") == 2 ]]'
 check "check user name (JSON): taken, free" '[[ $(get "/AdminPanel/CheckUserName?UserName=boss") == false && $(get "/AdminPanel/CheckUserName?UserName=newbie") == true ]]'
 check "search comments by user (JSON)" 'r=$(get "/AdminPanel/SearchUser?username=bo"); [[ $r == *Great\ clip* && $r != *ann* ]]'
-check "log out ends the session" '[[ $(status /AdminPanel/Logout) == "302 $URL/" && $(status /AdminPanel/Index) == "302 $URL/" ]]'
+check "open news for editing: body read back" 'get /AdminPanel/EditNews -d index=1 | grep -A1 "<textarea" | grep -q "Storm body"'
+check "save edited news" '[[ $(status /AdminPanel/saveEditedNews -d "Id=1&title=Storm+edited&catagory=breaking&tags=wx&news1=New+body") == 200* \
+    && $(cat "$T/site/Content/NewsFiles/1.txt") == "New body" && $(sql "select title from \"News\" where \"Id\" = 1") == "Storm edited" ]]'
+check "delete comment" '[[ $(status "/AdminPanel/deleteComment?index=2") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\" where \"Id\" = 2") == 0 ]]'
+check "delete news with its comments" '[[ $(status "/AdminPanel/deleteNews?index=1") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\"") == 0 ]] && ! get /AdminPanel | grep -q Storm'
+check "delete video" '[[ $(status "/PostVideos/DeleteVideos?index=1") == "302 $URL/PostVideos" && $(sql "select count(*) from \"Video\"") == 0 ]]'
+check "log out ends the session" '[[ $(status /AdminPanel/Logout) == "302 $URL/" ]] && get / | grep -q "logged out" \
+    && [[ $(status /AdminPanel/Index) == "302 $URL/" ]] && get / | grep -q "log in first"'
 
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

@@ -115,7 +115,7 @@ namespace boot_2_new.Controllers
             ViewBag.comments = rep.getCommentAll();
             ViewBag.NewsAll = rep.getNews();
             ViewBag.iseddit = "0";
-            return View("index");
+            return View("Index");
      
         }
 
@@ -148,7 +148,7 @@ namespace boot_2_new.Controllers
             ViewBag.iseddit = "1";
             reader.Close();
             file.Close();
-            return View("index");
+            return View("Index");
         }
 
         public ActionResult PostVideos()
