@@ -11,7 +11,6 @@ using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Xml;
 using Npgsql;
 
