@@ -3,7 +3,7 @@
 # serves it on http://127.0.0.1:$PORT until stopped.  PORT, DB and SITE (the web root) may be set.
 set -e
 cd "$(dirname "$0")"
-PORT=${PORT:-8080} DB=${DB:-boot_2_new} SITE=$(realpath "${SITE:-src}")
+PORT=${PORT:-8080} FCGI_PORT=$((${PORT:-8080} + 1000)) DB=${DB:-boot_2_new} SITE=$(realpath "${SITE:-src}")
 pg_ctlcluster 15 main start 2>/dev/null || true
 psql_su() { runuser -u postgres -- psql -qtA -v ON_ERROR_STOP=1 "$@"; }
 [ -n "$(psql_su -c "select 1 from pg_roles where rolname = 'boot_2_new'")" ] ||
@@ -15,8 +15,8 @@ fi
 [ "$SITE" != "$(realpath src)" ] || dotnet build src -v q -nologo
 mkdir -p "$SITE"/Content/{NewsFiles,imgaes-news,SliderImage,Videos}
 RUN=$(mktemp -d)
-sed "s/@PORT@/$PORT/; s/@FCGI_PORT@/$((PORT + 1000))/" nginx.conf > "$RUN/nginx.conf"
-TMPDIR=$RUN fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$((PORT + 1000)) &
+sed "s/@PORT@/$PORT/; s/@FCGI_PORT@/$FCGI_PORT/" nginx.conf > "$RUN/nginx.conf"
+TMPDIR=$RUN fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI_PORT &
 FCGI=$!
 nginx -p "$RUN" -c "$RUN/nginx.conf" &
 NGINX=$!

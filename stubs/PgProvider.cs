@@ -111,14 +111,14 @@ namespace Stubs
                 var insert = (DbInsertCommandTree)tree;
                 var clauses = insert.SetClauses.Cast<DbSetClause>();
                 return "INSERT INTO " + Target(insert.Target)
-                    + " (" + string.Join(", ", clauses.Select(c => Quote(((DbPropertyExpression)c.Property).Property.Name))) + ")"
+                    + " (" + string.Join(", ", clauses.Select(Column)) + ")"
                     + " VALUES (" + string.Join(", ", clauses.Select(c => Sql(c.Value))) + ")" + Returning(insert.Returning);
             }
             if (tree is DbUpdateCommandTree)
             {
                 var update = (DbUpdateCommandTree)tree;
                 return "UPDATE " + Target(update.Target) + " SET "
-                    + string.Join(", ", update.SetClauses.Cast<DbSetClause>().Select(c => Quote(((DbPropertyExpression)c.Property).Property.Name) + " = " + Sql(c.Value)))
+                    + string.Join(", ", update.SetClauses.Cast<DbSetClause>().Select(c => Column(c) + " = " + Sql(c.Value)))
                     + " WHERE " + Sql(update.Predicate) + Returning(update.Returning);
             }
             var delete = (DbDeleteCommandTree)tree;
@@ -128,6 +128,11 @@ namespace Stubs
         string Target(DbExpressionBinding target)
         {
             return Quote(((DbScanExpression)target.Expression).Target.Name) + " AS " + Quote(target.VariableName);
+        }
+
+        static string Column(DbSetClause clause)
+        {
+            return Quote(((DbPropertyExpression)clause.Property).Property.Name);
         }
 
         string Returning(DbExpression returning)
@@ -146,7 +151,6 @@ namespace Stubs
             var scan = input as DbScanExpression;
             return " FROM " + (scan != null ? Quote(scan.Target.Name) : "(" + Sql(input) + ")") + " AS " + Quote(variableName);
         }
-
 
         static string Quote(string name)
         {
