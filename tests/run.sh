@@ -26,9 +26,10 @@ check "wrong password goes Home with its message" '[[ $(status /AdminPanel/getLo
 check "log in with the user name (not the admin name)" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=secret") == "302 $URL/AdminPanel" ]]'
 check "dashboard, and getDefault with no lists" 'get /AdminPanel/Index | grep -q "New article" && [[ $(status /AdminPanel/getDefault) == 200* ]]'
 echo fake > "$T/a.png"
-check "post news: row, body file and images" '[[ $(status /AdminPanel/getNews -F title="Big storm" -F catagory=breaking -F tags=wx -F news1="Storm body" \
-    -F "files=@$T/a.png" -F "files=@$T/a.png;filename=b.jpg") == "302 $URL/AdminPanel" && $(sql "select title, aid, \"Likes\" from \"News\"") == "Big storm|1|0" \
-    && $(cat "$T/site/Content/NewsFiles/1.txt") == "Storm body" && -f "$T/site/Content/imgaes-news/1-0.png" && -f "$T/site/Content/imgaes-news/1-1.jpg" ]]'
+check "post news: row, body file and images (names with several dots or none); no files keeps the body" '[[ $(status /AdminPanel/getNews -F title="Big storm" -F catagory=breaking -F tags=wx -F news1="Storm body" \
+    -F "files=@$T/a.png" -F "files=@$T/a.png;filename=my.photo.jpg" -F "files=@$T/a.png;filename=notes") == "302 $URL/AdminPanel" && $(sql "select title, aid, \"Likes\" from \"News\"") == "Big storm|1|0" \
+    && $(cat "$T/site/Content/NewsFiles/1.txt") == "Storm body" && -f "$T/site/Content/imgaes-news/1-0.png" && -f "$T/site/Content/imgaes-news/1-1.jpg" \
+    && $(status /AdminPanel/getNews -F title=Calm -F catagory=local -F news1="Calm body") == "302 $URL/AdminPanel" && $(cat "$T/site/Content/NewsFiles/2.txt") == "Calm body" ]]'
 sql "insert into \"News\" (title, catagory, date, aid) values ('Phone launch', 'mobile', now(), 1)"
 check "an article whose cid is not a number re-shows the form" 'get /AdminPanel/getNews -F title=Bad -F cid=abc | grep -q "not valid for cid"'
 check "front page: breaking news; Index2 opens" 'r=$(get /); [[ $r == *Big\ storm* && $r != *Phone* ]] && get /Home/Index2 | grep -q getLogin'

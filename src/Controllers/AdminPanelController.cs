@@ -90,7 +90,7 @@ namespace boot_2_new.Controllers
                     string fileName = propic.FileName;
                     if(!string.IsNullOrEmpty(propic.FileName))
                     {
-                        string nameExten = propic.FileName.Split('.')[1];
+                        string nameExten = Path.GetExtension(propic.FileName).TrimStart('.');
                         if (IsImageExtension(nameExten))
                         {
                             propic.SaveAs(Server.MapPath("~/Content/imgaes-news/" + index + "-" + i + "." + nameExten));
@@ -98,15 +98,16 @@ namespace boot_2_new.Controllers
                         }
                     }
                    
-                    FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
-                    StreamWriter writer = new StreamWriter(file);
-                    writer.WriteLine(filepath);
-                    writer.Close();
-                    file.Close();
                     ViewBag.comments = rep.getCommentAll();
                     ViewBag.NewsAll = rep.getNews();
                     ViewBag.iseddit = "0";
                 }
+                FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                StreamWriter writer = new StreamWriter(file);
+                writer.WriteLine(filepath);
+                writer.Close();
+                file.Close();
+                rep.saveEditedNews(n, Request["tags"]);
                 ViewBag.comments = rep.getCommentAll();
                 ViewBag.NewsAll = rep.getNews();
                 ViewBag.iseddit = "0";

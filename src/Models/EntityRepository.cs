@@ -34,7 +34,7 @@ namespace boot_2_new.Models
         {
             entity.News.Add(n);
             entity.SaveChanges();
-            return entity.News.Max(x => x.Id);
+            return n.Id;
         }
     
         public News getSpecificNews(int index)
