@@ -36,7 +36,7 @@ check "front page: breaking news; Index2 opens" 'r=$(get /); [[ $r == *Big\ stor
 check "mobile page: mobile news" 'r=$(get /Mobile/Index); [[ $r == *Phone\ launch* && $r != *Big\ storm* ]]'
 check "search news (JSON) with the body" 'get "/Home/searchNews?news=storm" | grep -q "\"news1\":\"Storm body.*\"title\":\"Big storm\""'
 check "search news by title (JSON) with the admin name" 'r=$(get "/AdminPanel/SearchNews?username=Big"); [[ $r == *Big\ storm*Boss* && $r != *Phone* ]]'
-check "send feedback" '[[ $(status /FeedBack/getFeedBack -d "username=ann&email=a@b.c&gender=f&comment1=Nice+site&nid=1") == "302 $URL/FeedBack/" \
+check "send feedback" '[[ $(status /FeedBack/getFeedBack -d "username=ann&email=a@b.c&gender=f&comment1=Nice+site&nid=") == "302 $URL/FeedBack/" \
     && $(sql "select catagory, date_ = current_date from \"Comment\"") == "feedback|t" ]] && get /FeedBack/Index | grep -q "Nice site"'
 check "feedback whose nid is not a number re-shows the form" 'get /FeedBack/getFeedBack -d "username=x&nid=abc" | grep -q "not valid for nid"'
 check "add video" '[[ $(status /PostVideos/getVideos -F title=Clip -F "file=@$T/a.png;filename=clip.mp4") == "302 $URL/PostVideos/" \
@@ -47,15 +47,15 @@ check "add slide, shown on the front page" '[[ $(status /ManageSlider/getSlides 
 check "rename slide" '[[ $(status "/ManageSlider/EditSlides?index=1&title=Dawn") == "302 $URL/ManageSlider" && $(sql "select title from \"Slider\"") == Dawn ]]'
 check "delete slide" '[[ $(status "/ManageSlider/DeleteSlides?index=1") == "302 $URL/ManageSlider" && $(sql "select count(*) from \"Slider\"") == 0 ]]'
 check "post-videos and manage-admins pages" 'get /AdminPanel/PostVideos | grep -q "PostVideos/getVideos" && get /AdminPanel/ManageAdmins | grep -q "Manage admins"'
-sql "insert into \"Comment\" (comment1, username, catagory, vid) values ('Great clip', 'bob', 'video', 1), ('Spam', 'carl', 'news', 1)"
-check "comments (JSON) after deleting one" 'r=$(get "/AdminPanel/deleteCommentJson?id=3"); [[ $r == *Big\ storm*ann*Clip*bob* && $r != *carl* && $(sql "select count(*) from \"Comment\"") == 2 ]]'
+sql "insert into \"Comment\" (comment1, username, catagory, vid, nid) values ('Great clip', 'bob', 'video', 1, null), ('Spam', 'carl', 'news', null, 1), ('Wet', 'dan', 'news', null, 1)"
+check "comments (JSON) after deleting one, feedback with no news among them" 'r=$(get "/AdminPanel/deleteCommentJson?id=3"); [[ $r == *ann*Clip*bob*Big\ storm*dan* && $r != *carl* && $(sql "select count(*) from \"Comment\"") == 3 ]]'
 check "check user name (JSON): taken, free" '[[ $(get "/AdminPanel/CheckUserName?UserName=boss") == false && $(get "/AdminPanel/CheckUserName?UserName=newbie") == true ]]'
 check "search comments by user (JSON)" 'r=$(get "/AdminPanel/SearchUser?username=bo"); [[ $r == *Great\ clip* && $r != *ann* ]]'
 check "open news for editing: body read back" 'get /AdminPanel/EditNews -d index=1 | grep -A1 "<textarea" | grep -q "Storm body"'
 check "save edited news" '[[ $(status /AdminPanel/saveEditedNews -d "Id=1&title=Storm+edited&catagory=breaking&tags=wx&news1=New+body") == 200* \
     && $(cat "$T/site/Content/NewsFiles/1.txt") == "New body" && $(sql "select title from \"News\" where \"Id\" = 1") == "Storm edited" ]]'
 check "delete comment" '[[ $(status "/AdminPanel/deleteComment?index=2") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\" where \"Id\" = 2") == 0 ]]'
-check "delete news with its comments" '[[ $(status "/AdminPanel/deleteNews?index=1") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\"") == 0 ]] && ! get /AdminPanel | grep -q Storm'
+check "delete news with its comments" '[[ $(status "/AdminPanel/deleteNews?index=1") == "302 $URL/AdminPanel" && $(sql "select username from \"Comment\"") == ann ]] && ! get /AdminPanel | grep -q Storm'
 check "delete video" '[[ $(status "/PostVideos/DeleteVideos?index=1") == "302 $URL/PostVideos" && $(sql "select count(*) from \"Video\"") == 0 ]]'
 check "log out ends the session" '[[ $(status /AdminPanel/Logout) == "302 $URL/" ]] && get / | grep -q "logged out" \
     && [[ $(status /AdminPanel/Index) == "302 $URL/" ]] && get / | grep -q "log in first"'

@@ -248,7 +248,7 @@ namespace boot_2_new.Controllers
                 }
                 else
                 {
-                    x.news = c.News.title;
+                    x.news = c.News?.title;
                 }
                
                 x.username = c.username;
@@ -283,7 +283,7 @@ namespace boot_2_new.Controllers
                 }
                 else
                 {
-                    x.news = c.News.title;
+                    x.news = c.News?.title;
                 }
 
                 x.username = c.username;
