@@ -25,7 +25,7 @@ PGPASSWORD=boot_2_new psql -q -h 127.0.0.1 -U boot_2_new -d boot_2_new_test -v n
 check "wrong password goes Home with its message" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=bad") == "302 $URL/" ]] && get / | grep -q "Wrong user name or password"'
 check "log in with the user name (not the admin name)" '[[ $(status /AdminPanel/getLogin -d "username=boss&password=secret") == "302 $URL/AdminPanel" ]]'
 check "dashboard, and getDefault with no lists" 'get /AdminPanel/Index | grep -q "New article" && [[ $(status /AdminPanel/getDefault) == 200* ]]'
-echo fake > "$T/a.png"
+echo fake > "$T/a.png"; echo other > "$T/b.mp4"
 check "post news: row, body file and images (names with several dots or none); no files keeps the body" '[[ $(status /AdminPanel/getNews -F title="Big storm" -F catagory=breaking -F tags=wx -F news1="Storm body" \
     -F "files=@$T/a.png" -F "files=@$T/a.png;filename=my.photo.jpg" -F "files=@$T/a.png;filename=notes") == "302 $URL/AdminPanel" && $(sql "select title, aid, \"Likes\" from \"News\"") == "Big storm|1|0" \
     && $(cat "$T/site/Content/NewsFiles/1.txt") == "Storm body" && -f "$T/site/Content/imgaes-news/1-0.png" && -f "$T/site/Content/imgaes-news/1-1.jpg" \
@@ -39,11 +39,12 @@ check "search news by title (JSON) with the admin name" 'r=$(get "/AdminPanel/Se
 check "send feedback" '[[ $(status /FeedBack/getFeedBack -d "username=ann&email=a@b.c&gender=f&comment1=Nice+site&nid=") == "302 $URL/FeedBack/" \
     && $(sql "select catagory, date_ = current_date from \"Comment\"") == "feedback|t" ]] && get /FeedBack/Index | grep -q "Nice site"'
 check "feedback whose nid is not a number re-shows the form" 'get /FeedBack/getFeedBack -d "username=x&nid=abc" | grep -q "not valid for nid"'
-check "add video" '[[ $(status /PostVideos/getVideos -F title=Clip -F "file=@$T/a.png;filename=clip.mp4") == "302 $URL/PostVideos/" \
-    && -f "$T/site/Content/Videos/clip.mp4" && $(sql "select title, admin, file from \"Video\"") == "Clip|Boss|clip.mp4" ]] && get /PostVideos | grep -q "Videos/clip.mp4"'
-check "rename video" '[[ $(status "/PostVideos/EditVideos?index=1&title=Clip+two") == "302 $URL/PostVideos" && $(sql "select title from \"Video\"") == "Clip two" ]]'
-check "add slide, shown on the front page" '[[ $(status /ManageSlider/getSlides -F title=Sunrise -F "file=@$T/a.png;filename=sun.png") == "302 $URL/ManageSlider" \
-    && -f "$T/site/Content/SliderImage/sun.png" ]] && get /ManageSlider | grep -q "Sunrise" && get / | grep -q "SliderImage/sun.png"'
+check "add video; another of the same file name keeps the first" '[[ $(status /PostVideos/getVideos -F title=Clip -F "file=@$T/a.png;filename=clip.mp4") == "302 $URL/PostVideos/" \
+    && $(sql "select title, admin from \"Video\"") == "Clip|Boss" ]] && f=$(sql "select file from \"Video\"") && [[ $f == *-clip.mp4 ]] && get /PostVideos | grep -q "Videos/$f" \
+    && [[ $(status /PostVideos/getVideos -F title=Other -F "file=@$T/b.mp4;filename=clip.mp4") == "302 $URL/PostVideos/" && $(cat "$T/site/Content/Videos/$f") == fake ]]'
+check "rename video" '[[ $(status "/PostVideos/EditVideos?index=1&title=Clip+two") == "302 $URL/PostVideos" && $(sql "select title from \"Video\" where \"Id\" = 1") == "Clip two" ]]'
+check "add slide, shown on the front page" '[[ $(status /ManageSlider/getSlides -F title=Sunrise -F "file=@$T/a.png;filename=sun.png") == "302 $URL/ManageSlider" ]] \
+    && f=$(sql "select file from \"Slider\"") && [[ $f == *-sun.png && -f "$T/site/Content/SliderImage/$f" ]] && get /ManageSlider | grep -q "Sunrise" && get / | grep -q "SliderImage/$f"'
 check "rename slide" '[[ $(status "/ManageSlider/EditSlides?index=1&title=Dawn") == "302 $URL/ManageSlider" && $(sql "select title from \"Slider\"") == Dawn ]]'
 check "delete slide" '[[ $(status "/ManageSlider/DeleteSlides?index=1") == "302 $URL/ManageSlider" && $(sql "select count(*) from \"Slider\"") == 0 ]]'
 check "post-videos and manage-admins pages" 'get /AdminPanel/PostVideos | grep -q "PostVideos/getVideos" && get /AdminPanel/ManageAdmins | grep -q "Manage admins"'
@@ -56,7 +57,7 @@ check "save edited news" '[[ $(status /AdminPanel/saveEditedNews -d "Id=1&title=
     && $(cat "$T/site/Content/NewsFiles/1.txt") == "New body" && $(sql "select title from \"News\" where \"Id\" = 1") == "Storm edited" ]]'
 check "delete comment" '[[ $(status "/AdminPanel/deleteComment?index=2") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\" where \"Id\" = 2") == 0 ]]'
 check "delete news with its comments" '[[ $(status "/AdminPanel/deleteNews?index=1") == "302 $URL/AdminPanel" && $(sql "select username from \"Comment\"") == ann ]] && ! get /AdminPanel | grep -q Storm'
-check "delete video" '[[ $(status "/PostVideos/DeleteVideos?index=1") == "302 $URL/PostVideos" && $(sql "select count(*) from \"Video\"") == 0 ]]'
+check "delete video" '[[ $(status "/PostVideos/DeleteVideos?index=1") == "302 $URL/PostVideos" && $(sql "select count(*) from \"Video\" where \"Id\" = 1") == 0 ]]'
 check "log out ends the session" '[[ $(status /AdminPanel/Logout) == "302 $URL/" ]] && get / | grep -q "logged out" \
     && [[ $(status /AdminPanel/Index) == "302 $URL/" ]] && get / | grep -q "log in first"'
 

@@ -57,11 +57,12 @@ namespace boot_2_new.Controllers
                 {
                     HttpPostedFileBase file = Request.Files[i]; //Uploaded file
 
-                    // GetFileName drops any client path, so the file is saved under its bare name
-                    // in SliderImage and overwrites a file with that name.
+                    // GetFileName drops any client path; a new Guid before the name keeps an
+                    // upload from overwriting an older slide's file of the same name.
                     filename = System.IO.Path.GetFileName(file.FileName);
                     if (filename != "")
                     {
+                        filename = Guid.NewGuid() + "-" + filename;
                         file.SaveAs(Server.MapPath("~/Content/SliderImage/" + filename));
                         s.file = filename;
                     }

@@ -61,6 +61,7 @@ namespace boot_2_new.Controllers
                     string fileName = System.IO.Path.GetFileName(file.FileName);
                     if (!string.IsNullOrEmpty(fileName))
                     {
+                        fileName = Guid.NewGuid() + "-" + fileName;
                         file.SaveAs(Server.MapPath("~/Content/Videos/" + fileName));
 
                         n.file = fileName;
