@@ -15,6 +15,7 @@ URL=http://127.0.0.1:8181
 sql() { PGPASSWORD=boot_2_new psql -qtA -h 127.0.0.1 -U boot_2_new -d boot_2_new_test -c "$1"; }
 get() { curl -s -b "$T/jar" -c "$T/jar" "$URL$@"; }
 status() { curl -s -o /dev/null -w '%{http_code} %{redirect_url}' -b "$T/jar" -c "$T/jar" "$URL$@"; }
+tok() { get "$1" | grep -om1 'name="__RequestVerificationToken" type="hidden" value="[^"]*' | sed 's/.*value="//'; }
 passed=0 failed=0
 check() { if eval "$2"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL: $1"; fi; }
 for i in $(seq 90); do [[ $(status /AdminPanel/Logout) == 302* ]] && break; sleep 1; done
@@ -46,7 +47,7 @@ check "rename video" '[[ $(status "/PostVideos/EditVideos?index=1&title=Clip+two
 check "add slide, shown on the front page" '[[ $(status /ManageSlider/getSlides -F title=Sunrise -F "file=@$T/a.png;filename=sun.png") == "302 $URL/ManageSlider" ]] \
     && f=$(sql "select file from \"Slider\"") && [[ $f == *-sun.png && -f "$T/site/Content/SliderImage/$f" ]] && get /ManageSlider | grep -q "Sunrise" && get / | grep -q "SliderImage/$f"'
 check "rename slide" '[[ $(status "/ManageSlider/EditSlides?index=1&title=Dawn") == "302 $URL/ManageSlider" && $(sql "select title from \"Slider\"") == Dawn ]]'
-check "delete slide" '[[ $(status "/ManageSlider/DeleteSlides?index=1") == "302 $URL/ManageSlider" && $(sql "select count(*) from \"Slider\"") == 0 ]]'
+check "delete slide" '[[ $(status /ManageSlider/DeleteSlides -d "index=1&__RequestVerificationToken=$(tok /ManageSlider)") == "302 $URL/ManageSlider" && $(sql "select count(*) from \"Slider\"") == 0 ]]'
 check "post-videos and manage-admins pages" 'get /AdminPanel/PostVideos | grep -q "PostVideos/getVideos" && get /AdminPanel/ManageAdmins | grep -q "Manage admins"'
 sql "insert into \"Comment\" (comment1, username, catagory, vid, nid) values ('Great clip', 'bob', 'video', 1, null), ('Spam', 'carl', 'news', null, 1), ('Wet', 'dan', 'news', null, 1)"
 check "comments (JSON) after deleting one, feedback with no news among them" 'r=$(get "/AdminPanel/deleteCommentJson?id=3"); [[ $r == *ann*Clip*bob*Big\ storm*dan* && $r != *carl* && $(sql "select count(*) from \"Comment\"") == 3 ]]'
@@ -55,9 +56,10 @@ check "search comments by user (JSON)" 'r=$(get "/AdminPanel/SearchUser?username
 check "open news for editing: body read back" 'get /AdminPanel/EditNews -d index=1 | grep -A1 "<textarea" | grep -q "Storm body"'
 check "save edited news" '[[ $(status /AdminPanel/saveEditedNews -d "Id=1&title=Storm+edited&catagory=breaking&tags=wx&news1=New+body") == 200* \
     && $(cat "$T/site/Content/NewsFiles/1.txt") == "New body" && $(sql "select title from \"News\" where \"Id\" = 1") == "Storm edited" ]]'
-check "delete comment" '[[ $(status "/AdminPanel/deleteComment?index=2") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\" where \"Id\" = 2") == 0 ]]'
-check "delete news with its comments" '[[ $(status "/AdminPanel/deleteNews?index=1") == "302 $URL/AdminPanel" && $(sql "select username from \"Comment\"") == ann ]] && ! get /AdminPanel | grep -q Storm'
-check "delete video" '[[ $(status "/PostVideos/DeleteVideos?index=1") == "302 $URL/PostVideos" && $(sql "select count(*) from \"Video\" where \"Id\" = 1") == 0 ]]'
+check "delete comment" '[[ $(status /AdminPanel/deleteComment -d "index=2&__RequestVerificationToken=$(tok /AdminPanel)") == "302 $URL/AdminPanel" && $(sql "select count(*) from \"Comment\" where \"Id\" = 2") == 0 ]]'
+check "delete news with its comments, by the page's form only" 'status "/AdminPanel/deleteNews?index=1" > /dev/null; [[ $(sql "select count(*) from \"News\" where \"Id\" = 1") == 1 \
+    && $(status /AdminPanel/deleteNews -d "index=1&__RequestVerificationToken=$(tok /AdminPanel)") == "302 $URL/AdminPanel" && $(sql "select username from \"Comment\"") == ann ]] && ! get /AdminPanel | grep -q Storm'
+check "delete video" '[[ $(status /PostVideos/DeleteVideos -d "index=1&__RequestVerificationToken=$(tok /PostVideos)") == "302 $URL/PostVideos" && $(sql "select count(*) from \"Video\" where \"Id\" = 1") == 0 ]]'
 check "log out ends the session" '[[ $(status /AdminPanel/Logout) == "302 $URL/" ]] && get / | grep -q "logged out" \
     && [[ $(status /AdminPanel/Index) == "302 $URL/" ]] && get / | grep -q "log in first"'
 

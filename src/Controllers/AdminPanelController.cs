@@ -188,6 +188,8 @@ namespace boot_2_new.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult deleteNews()
         {
 
@@ -205,6 +207,8 @@ namespace boot_2_new.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult deleteComment()
         {
             if (Session["admin"] == null)

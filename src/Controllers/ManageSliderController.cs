@@ -90,6 +90,8 @@ namespace boot_2_new.Controllers
             }
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteSlides()
         {
             if (Session["admin"] == null)

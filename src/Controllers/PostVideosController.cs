@@ -94,6 +94,8 @@ namespace boot_2_new.Controllers
             }
         }
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteVideos()
         {
             if (Session["admin"] == null)
