@@ -219,7 +219,7 @@ namespace boot_2_new.Controllers
             }
             int index = Convert.ToInt32(Request["index"]);
             ViewBag.iseddit = "0";
-            rep.deleteSpecificCmment(index);
+            rep.deleteSpecificComment(index);
             ViewBag.NewsAll = rep.getNews();
             return RedirectToAction("Index", "AdminPanel");
         }
@@ -240,7 +240,7 @@ namespace boot_2_new.Controllers
         public JsonResult deleteCommentJson()
         {
             int index= Convert.ToInt32(Request["id"]);
-            rep.deleteSpecificCmment(index);
+            rep.deleteSpecificComment(index);
             List<CustomeComment> cc = new List<CustomeComment>();
             foreach(Comment c in rep.getCommentAll())
             {

@@ -104,7 +104,7 @@ namespace boot_2_new.Controllers
                 // Convert.ToInt32 gives 0 for a missing value and throws on text that is not a
                 // number.
                 int slide = Convert.ToInt32(Request["index"]);
-                rep.deleteSlidses(slide);
+                rep.deleteSlides(slide);
                 return Redirect("/ManageSlider");
             }
         }

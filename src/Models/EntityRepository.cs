@@ -89,7 +89,7 @@ namespace boot_2_new.Models
             entity.Sliders.Add(s);
             entity.SaveChanges();
         }
-        public void deleteSlidses(int id)
+        public void deleteSlides(int id)
         {
             var s =  entity.Sliders.Where(x => x.Id == id).First();
             entity.Sliders.Remove(s);
@@ -153,7 +153,7 @@ namespace boot_2_new.Models
         {
             return entity.Comments.ToList();
         }
-        public void deleteSpecificCmment(int index)
+        public void deleteSpecificComment(int index)
         {
           var c=entity.Comments.Where(x => x.Id == index).First();
           entity.Comments.Remove(c);

@@ -19,7 +19,7 @@ namespace boot_2_new.Models
         List<Comment> getFeedBacks();
         void saveSlides(Slider s);
         List<Slider> getSlides();
-        void deleteSlidses(int id);
+        void deleteSlides(int id);
         void editSlides(Slider s);
         void AddVideo(Video v);
         List<Video> getAllVideos();
@@ -30,7 +30,7 @@ namespace boot_2_new.Models
         void deleteAdmin(Admin a);
         bool isvalidadmin(string uname);
         List<Comment> getCommentAll();
-        void deleteSpecificCmment(int index);
+        void deleteSpecificComment(int index);
         List<Comment> getUserComments(string user);
         List<News> getUserNews(string user);
         Video getSpecificVideo(int id);
