@@ -26,7 +26,7 @@ namespace boot_2_new.Controllers
                 TempData["isvalid"] = "2";
                 return RedirectToAction("Index", "Home");
             }
-            ViewBag.iseddit = "0";
+            ViewBag.isedit = "0";
             ViewBag.comments = rep.getCommentAll();
             ViewBag.NewsAll=rep.getNews();
             return View();
@@ -41,7 +41,7 @@ namespace boot_2_new.Controllers
                 Admin a=rep.getAdminNow(Request["username"]);
               
                 Session["admin"] = a;
-                ViewBag.iseddit = "0";
+                ViewBag.isedit = "0";
                 ViewBag.NewsAll = rep.getNews();
                 ViewBag.comments = rep.getCommentAll();
                 return RedirectToAction("Index", "AdminPanel");
@@ -100,7 +100,7 @@ namespace boot_2_new.Controllers
                    
                     ViewBag.comments = rep.getCommentAll();
                     ViewBag.NewsAll = rep.getNews();
-                    ViewBag.iseddit = "0";
+                    ViewBag.isedit = "0";
                 }
                 FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 StreamWriter writer = new StreamWriter(file);
@@ -110,12 +110,12 @@ namespace boot_2_new.Controllers
                 rep.saveEditedNews(n, Request["tags"]);
                 ViewBag.comments = rep.getCommentAll();
                 ViewBag.NewsAll = rep.getNews();
-                ViewBag.iseddit = "0";
+                ViewBag.isedit = "0";
                 return RedirectToAction("Index", "AdminPanel");
             }
             ViewBag.comments = rep.getCommentAll();
             ViewBag.NewsAll = rep.getNews();
-            ViewBag.iseddit = "0";
+            ViewBag.isedit = "0";
             return View("Index");
      
         }
@@ -146,7 +146,7 @@ namespace boot_2_new.Controllers
             tempobj.news1 = reader.ReadToEnd();
             ViewBag.Thisnews = tempobj;
             ViewBag.comments = rep.getCommentAll();
-            ViewBag.iseddit = "1";
+            ViewBag.isedit = "1";
             reader.Close();
             file.Close();
             return View("Index");
@@ -183,7 +183,7 @@ namespace boot_2_new.Controllers
             ViewBag.Thisnews = null;
             ViewBag.comments = rep.getCommentAll();
             rep.saveEditedNews(temp,Request["tags"]);
-            ViewBag.iseddit = "0";
+            ViewBag.isedit = "0";
             return View("Index");
         }
 
@@ -200,7 +200,7 @@ namespace boot_2_new.Controllers
                 return RedirectToAction("Index", "Home");
             }
             int index = Convert.ToInt32(Request["index"]);
-            ViewBag.iseddit = "0";
+            ViewBag.isedit = "0";
             rep.deleteSpecificNews(index);
             ViewBag.NewsAll = rep.getNews();
             return RedirectToAction("Index", "AdminPanel");
@@ -218,7 +218,7 @@ namespace boot_2_new.Controllers
                 return RedirectToAction("Index", "Home");
             }
             int index = Convert.ToInt32(Request["index"]);
-            ViewBag.iseddit = "0";
+            ViewBag.isedit = "0";
             rep.deleteSpecificComment(index);
             ViewBag.NewsAll = rep.getNews();
             return RedirectToAction("Index", "AdminPanel");

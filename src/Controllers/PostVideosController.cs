@@ -71,7 +71,7 @@ namespace boot_2_new.Controllers
                 rep.AddVideo(n);
                 // These ViewBag values are lost, because the redirect below starts a new request.
                 ViewBag.NewsAll = rep.getAllVideos();
-                ViewBag.iseddit = "0";
+                ViewBag.isedit = "0";
                 return Redirect("/PostVideos/");
             }
         }
