@@ -34,8 +34,6 @@ namespace boot_2_new.Controllers
         [HttpPost]
         public ActionResult getLogin()
         {
-            string name = Request["username"];
-            string pass = Request["password"];
             if(rep.UserLogin(Request["username"],Request["password"]))
             {
                 Admin a=rep.getAdminNow(Request["username"]);
@@ -87,7 +85,6 @@ namespace boot_2_new.Controllers
                 for (int i = 0; i < Request.Files.Count;i++ )
                 {
                     HttpPostedFileBase propic = Request.Files[i];
-                    string fileName = propic.FileName;
                     if(!string.IsNullOrEmpty(propic.FileName))
                     {
                         string nameExten = Path.GetExtension(propic.FileName).TrimStart('.');
@@ -178,7 +175,6 @@ namespace boot_2_new.Controllers
             temp.news1 = "";
             temp.catagory = n.catagory;
             temp.title = n.title;
-            n = null;
             ViewBag.NewsAll = rep.getNews();
             ViewBag.Thisnews = null;
             ViewBag.comments = rep.getCommentAll();
@@ -295,7 +291,6 @@ namespace boot_2_new.Controllers
                 x.comment = c.comment1;
                 cc.Add(x);
             }
-            var data = rep.getUserComments(username);
             return Json(cc, JsonRequestBehavior.AllowGet);
         }
 

@@ -21,7 +21,7 @@ namespace boot_2_new.Controllers
         /// </summary>
         public ActionResult Index()
         {
-            ViewBag.validate = (string)TempData["isvalid"];
+            ViewBag.validate = TempData["isvalid"];
             ViewBag.slider = rep.getSlides();
             return View(rep.getNews("breaking"));
         }
