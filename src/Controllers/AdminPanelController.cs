@@ -73,7 +73,7 @@ namespace boot_2_new.Controllers
             }
             if(ModelState.IsValid)
             {
-                string filepath = n.news1;
+                string newsText = n.news1;
                 n.news1 = "abc";
                 n.Likes = 0;
                 n.comment_count = 0;
@@ -84,14 +84,14 @@ namespace boot_2_new.Controllers
                 int index = rep.saveNews(n,Request["tags"]);
                 for (int i = 0; i < Request.Files.Count;i++ )
                 {
-                    HttpPostedFileBase propic = Request.Files[i];
-                    if(!string.IsNullOrEmpty(propic.FileName))
+                    HttpPostedFileBase image = Request.Files[i];
+                    if(!string.IsNullOrEmpty(image.FileName))
                     {
-                        string nameExten = Path.GetExtension(propic.FileName).TrimStart('.');
+                        string nameExten = Path.GetExtension(image.FileName).TrimStart('.');
                         if (IsImageExtension(nameExten))
                         {
-                            propic.SaveAs(Server.MapPath("~/Content/imgaes-news/" + index + "-" + i + "." + nameExten));
-                            n.file = propic.FileName;
+                            image.SaveAs(Server.MapPath("~/Content/imgaes-news/" + index + "-" + i + "." + nameExten));
+                            n.file = image.FileName;
                         }
                     }
                    
@@ -101,7 +101,7 @@ namespace boot_2_new.Controllers
                 }
                 FileStream file = new FileStream(Server.MapPath("~/Content/NewsFiles/" + index + ".txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 StreamWriter writer = new StreamWriter(file);
-                writer.WriteLine(filepath);
+                writer.WriteLine(newsText);
                 writer.Close();
                 file.Close();
                 rep.saveEditedNews(n, Request["tags"]);

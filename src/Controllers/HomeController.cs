@@ -36,7 +36,7 @@ namespace boot_2_new.Controllers
         public JsonResult searchNews()
         {
             string news = Request["news"];
-            List<NewsMetadata> neww = new List<NewsMetadata>();
+            List<NewsMetadata> newsList = new List<NewsMetadata>();
             foreach (News n in rep.searchNews(news))
             {
                 NewsMetadata n2 = new NewsMetadata();
@@ -56,10 +56,10 @@ namespace boot_2_new.Controllers
                 n2.news1 = sr.ReadToEnd();
                 sr.Close();
                 fs.Close();
-                neww.Add(n2);
+                newsList.Add(n2);
 
             }
-            return Json(neww, JsonRequestBehavior.AllowGet);
+            return Json(newsList, JsonRequestBehavior.AllowGet);
         }
     }
 }

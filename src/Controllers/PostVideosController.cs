@@ -105,8 +105,8 @@ namespace boot_2_new.Controllers
             }
             else
             {
-                int slide = Convert.ToInt32(Request["index"]);
-                rep.deleteVideo(slide);
+                int index = Convert.ToInt32(Request["index"]);
+                rep.deleteVideo(index);
                 return Redirect("/PostVideos");
             }
         }

@@ -51,9 +51,9 @@ namespace boot_2_new.Models
         public void deleteSpecificNews(int id)
         {
             var n=entity.News.Where(x => x.Id == id).First();
-            var coment = entity.Comments.Where(x => x.nid == n.Id);
+            var comments = entity.Comments.Where(x => x.nid == n.Id);
                 bool flag = false;
-                foreach(var c in coment)
+                foreach(var c in comments)
                 {
                     entity.Comments.Remove(c);
                     flag = true;
@@ -164,9 +164,9 @@ namespace boot_2_new.Models
             return entity.Comments.Where(x => x.username.Contains(user)).ToList();
         }
 
-        public List<News> getUserNews(string user)
+        public List<News> getUserNews(string title)
         {
-            return entity.News.Where(x => x.title.Contains(user)).ToList();
+            return entity.News.Where(x => x.title.Contains(title)).ToList();
         }
 
         public Video getSpecificVideo(int id)

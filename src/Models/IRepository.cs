@@ -32,7 +32,7 @@ namespace boot_2_new.Models
         List<Comment> getCommentAll();
         void deleteSpecificComment(int index);
         List<Comment> getUserComments(string user);
-        List<News> getUserNews(string user);
+        List<News> getUserNews(string title);
         Video getSpecificVideo(int id);
         List<Comment> getVideoComments(int id);
         void AddVideoComment(Comment c);
