@@ -15,7 +15,7 @@ URL=http://127.0.0.1:8181
 sql() { PGPASSWORD=boot_2_new psql -qtA -h 127.0.0.1 -U boot_2_new -d boot_2_new_test -c "$1"; }
 get() { curl -s -b "$T/jar" -c "$T/jar" "$URL$@"; }
 status() { curl -s -o /dev/null -w '%{http_code} %{redirect_url}' -b "$T/jar" -c "$T/jar" "$URL$@"; }
-tok() { get "$1" | grep -om1 'name="__RequestVerificationToken" type="hidden" value="[^"]*' | sed 's/.*value="//'; }
+tok() { sed -i /__RequestVerificationToken/d "$T/jar"; get "$1" | grep -om1 'name="__RequestVerificationToken" type="hidden" value="[^"]*' | sed 's/.*value="//'; }
 passed=0 failed=0
 check() { if eval "$2"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL: $1"; fi; }
 for i in $(seq 90); do [[ $(status /AdminPanel/Logout) == 302* ]] && break; sleep 1; done
